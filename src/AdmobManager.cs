@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
 using GoogleMobileAds.Api;
-using DG.Tweening;
 
 
 /// <summary>

@@ -5,7 +5,6 @@ using BestHTTP.SocketIO.Events;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms.Impl;
 using VoxelBusters.NativePlugins;
 
 public class MultiplayerManager : MonoBehaviour

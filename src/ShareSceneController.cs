@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Facebook.Unity;
-using Facebook.Unity.Canvas;
 
 public class ShareSceneController : MonoBehaviour
 {
