@@ -1,0 +1,90 @@
+// The start: registers the scenes, points the server address and the data folder at the
+// settings from the environment, boots "Loading" and runs the frame loop in real time while it
+// reads typed commands:
+//   call Component.Method [argument]   a UI element's persistent call
+//   click NAME                         tap a button, toggle or board object
+//   type NAME TEXT                     type into an InputField
+//   key escape | mouse                 the back key, a screen tap
+//   wait SECONDS                       pause between commands
+//   pause | resume                     the app goes to the background and back
+//   network on | network off           the device's connection
+//   show                               the texts on screen
+//   quit
+using System;
+using System.Threading;
+using UnityEngine;
+using VoxelBusters.NativePlugins;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? Scenes.ServerUrl;
+        Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Application.persistentDataPath;
+        Scenes.Register();
+        Engine.Boot("Loading");
+
+        bool stop = false;
+        Thread input = new Thread(() =>
+        {
+            string line;
+            while (!stop && (line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                if (words[0] == "wait")
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)));
+                    continue;
+                }
+                if (words[0] == "quit") break;
+                Engine.Post(() => Run(words));
+            }
+            Engine.Post(() => { Engine.Quit(); stop = true; });
+        });
+        input.IsBackground = true;
+        input.Start();
+        Engine.RunRealtime(() => stop || Application.quitRequested);
+    }
+
+    static void Run(string[] words)
+    {
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "call":
+                string[] target = arg.Split('.');
+                Engine.Call(target[0], target[1], words.Length > 2 ? words[2] : null);
+                break;
+            case "click":
+                Engine.Click(words.Length > 2 ? arg + " " + words[2] : arg);
+                break;
+            case "type":
+                Engine.TypeInto(arg, words.Length > 2 ? words[2] : "");
+                break;
+            case "key":
+                if (arg == "escape") Engine.PressKey(KeyCode.Escape);
+                else if (arg == "mouse") Engine.PressMouse();
+                break;
+            case "mouse":
+                Engine.PressMouse();
+                break;
+            case "pause":
+                Engine.Pause(true);
+                break;
+            case "resume":
+                Engine.Pause(false);
+                break;
+            case "network":
+                NetworkConnectivity.SetConnected(arg == "on");
+                break;
+            case "show":
+                Console.WriteLine("-- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " --");
+                foreach (string text in Engine.ScreenTexts()) Console.WriteLine(text);
+                break;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+}
