@@ -82,6 +82,8 @@ namespace BestHTTP.SocketIO
         readonly SocketIOClient.SocketIO client;
         readonly Dictionary<string, List<SocketIOCallback>> handlers = new Dictionary<string, List<SocketIOCallback>>();
 
+        internal bool closed;
+
         internal Socket(SocketIOClient.SocketIO client)
         {
             this.client = client;
@@ -131,7 +133,7 @@ namespace BestHTTP.SocketIO
         internal void Raise(string eventName, Packet packet, params object[] args)
         {
             List<SocketIOCallback> list;
-            if (!handlers.TryGetValue(eventName, out list)) return;
+            if (closed || !handlers.TryGetValue(eventName, out list)) return;
             foreach (SocketIOCallback callback in list.ToList())
             {
                 Engine.Guard(() => callback(this, packet, args));
@@ -183,6 +185,7 @@ namespace BestHTTP.SocketIO
 
         public void Close()
         {
+            Socket.closed = true;
             Task.Run(() => client.Dispose());
         }
     }

@@ -53,12 +53,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Starts the app as a fresh launch: every object goes, the scripts' static fields get their
-        /// first values back, and the named scene is built. PlayerPrefs and files stay.
+        /// Starts the app as a fresh launch: a running app quits first, every object goes, the
+        /// scripts' static fields get their first values back, and the named scene is built.
+        /// PlayerPrefs and files stay.
         /// </summary>
         public static void Boot(string sceneName)
         {
             mainThread = Thread.CurrentThread;
+            Quit();
             foreach (GameObject go in objects.ToList()) go.destroyed = true;
             objects.Clear();
             built.Clear();
@@ -218,7 +220,12 @@ namespace UnityEngine
 
         public static T FindComponent<T>() where T : Component
         {
-            return objects.Where(go => !go.destroyed).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+            return FindAll<T>().FirstOrDefault();
+        }
+
+        public static List<T> FindAll<T>() where T : Component
+        {
+            return objects.Where(go => !go.destroyed).SelectMany(go => go.components.OfType<T>()).Where(c => !c.destroyed).ToList();
         }
 
         /// <summary>

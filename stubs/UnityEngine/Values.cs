@@ -184,18 +184,24 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static readonly object gate = new object();
+        static System.Random source = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            lock (gate) source = new System.Random(seed);
+        }
 
         /// <summary>The maximum is exclusive.</summary>
         public static int Range(int min, int max)
         {
-            lock (source) return min >= max ? min : source.Next(min, max);
+            lock (gate) return min >= max ? min : source.Next(min, max);
         }
 
         /// <summary>The maximum is inclusive.</summary>
         public static float Range(float min, float max)
         {
-            lock (source) return min + (float)source.NextDouble() * (max - min);
+            lock (gate) return min + (float)source.NextDouble() * (max - min);
         }
 
         public static Vector2 insideUnitCircle

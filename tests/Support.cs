@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using SocketIOClient;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game the way the example does, on a fresh data folder.</summary>
+static class Game
+{
+    public static string Boot(string scene, string dataDir = null, string serverUrl = null)
+    {
+        dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = dataDir;
+        Application.platform = RuntimePlatform.Android;
+        Scenes.ServerUrl = serverUrl ?? "http://127.0.0.1:9/socket.io/";
+        Scenes.Register();
+        Engine.quiet = true;
+        Engine.Boot(scene);
+        return dataDir;
+    }
+
+    public static T Find<T>() where T : Component
+    {
+        return Engine.FindComponent<T>();
+    }
+
+    public static GameObject Obj(string name)
+    {
+        return Engine.Find(name);
+    }
+
+    public static void Until(Func<bool> condition, float seconds = 30f)
+    {
+        Assert.True(Engine.RunUntil(condition, seconds), "timed out\n" + string.Join("\n", Engine.errors));
+    }
+
+    public static Player Token(int seat, int token)
+    {
+        return Obj("P" + seat + "K" + token).GetComponent<Player>();
+    }
+
+    /// <summary>Puts a token on a square of its seat's path, as a finished move leaves it.</summary>
+    public static void Place(int seat, int token, int index)
+    {
+        Player p = Token(seat, token);
+        p.SetPositionIndex(index);
+        p.transform.position = GlobalStorage.instance.playersPathPositions[seat][index - 1];
+        p.SetBasePosition();
+    }
+
+    public static void NoErrors()
+    {
+        Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+    }
+}
+
+/// <summary>The game server stand-in on a free loopback port, for one test.</summary>
+sealed class GameServer : IDisposable
+{
+    readonly Process process;
+    public readonly int Port;
+    public string Url { get { return "http://127.0.0.1:" + Port + "/socket.io/"; } }
+
+    public static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    static string Root()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "stubs", "server", "server.js"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    public GameServer(Dictionary<string, string> env = null, int port = 0)
+    {
+        Port = port == 0 ? FreePort() : port;
+        ProcessStartInfo info = new ProcessStartInfo("node", "stubs/server/server.js")
+        {
+            WorkingDirectory = Root(),
+            RedirectStandardOutput = true,
+            UseShellExecute = false
+        };
+        info.Environment["PORT"] = Port.ToString();
+        if (env != null) foreach (var e in env) info.Environment[e.Key] = e.Value;
+        process = Process.Start(info);
+        string line = process.StandardOutput.ReadLine();
+        Assert.Contains("listening", line);
+    }
+
+    public void Dispose()
+    {
+        try { process.Kill(); process.WaitForExit(); } catch (InvalidOperationException) { }
+    }
+}
+
+/// <summary>The other player: a plain Socket.IO client that records what the server sends it.</summary>
+sealed class Peer : IDisposable
+{
+    readonly SocketIO client;
+    readonly List<KeyValuePair<string, JsonElement>> received = new List<KeyValuePair<string, JsonElement>>();
+    public readonly string UserId = "peer-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    public Peer(GameServer server)
+    {
+        client = new SocketIO(new Uri("http://127.0.0.1:" + server.Port));
+        client.OnAny((name, ctx) =>
+        {
+            JsonElement payload = JsonDocument.Parse(ctx.RawText).RootElement;
+            lock (received) received.Add(new KeyValuePair<string, JsonElement>(name, payload.GetArrayLength() > 1 ? payload[1].Clone() : default(JsonElement)));
+            return Task.CompletedTask;
+        });
+        client.ConnectAsync().Wait(10000);
+        Emit("add_user", new { user_id = UserId, user_name = "Peer", os = "Android", login_type = "Firebase" });
+        Emit("get_userdata", Wait("auth_token").GetString());
+        Wait("user_data");
+    }
+
+    public void Emit(string name, object payload)
+    {
+        client.EmitAsync(name, new[] { payload is string s ? s : JsonSerializer.Serialize(payload) }).Wait(5000);
+    }
+
+    /// <summary>Waits for the next message of that name, running the game's frames meanwhile.</summary>
+    public JsonElement Wait(string name, float seconds = 20f)
+    {
+        JsonElement found = default(JsonElement);
+        bool got = false;
+        Func<bool> check = () =>
+        {
+            lock (received)
+            {
+                int i = received.FindIndex(r => r.Key == name);
+                if (i < 0) return false;
+                found = received[i].Value;
+                received.RemoveAt(i);
+                return got = true;
+            }
+        };
+        if (Engine.frameCount > 0) Engine.RunUntil(check, seconds);
+        else for (int i = 0; i < seconds * 100 && !check(); i++) Thread.Sleep(10);
+        Assert.True(got, "no " + name);
+        return found;
+    }
+
+    public bool Has(string name)
+    {
+        lock (received) return received.Any(r => r.Key == name);
+    }
+
+    public void Dispose()
+    {
+        client.Dispose();
+    }
+}
+
+/// <summary>A loopback TCP relay between the game and the server, so a test can drop the link.</summary>
+sealed class Relay : IDisposable
+{
+    readonly TcpListener listener;
+    readonly int target;
+    readonly List<TcpClient> open = new List<TcpClient>();
+    public readonly int Port;
+
+    public Relay(int targetPort)
+    {
+        target = targetPort;
+        listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        Task.Run(Accept);
+    }
+
+    public string Url { get { return "http://127.0.0.1:" + Port + "/socket.io/"; } }
+
+    async Task Accept()
+    {
+        while (true)
+        {
+            TcpClient inbound;
+            try { inbound = await listener.AcceptTcpClientAsync(); } catch (Exception) { return; }
+            TcpClient outbound = new TcpClient();
+            await outbound.ConnectAsync(IPAddress.Loopback, target);
+            lock (open) { open.Add(inbound); open.Add(outbound); }
+            _ = inbound.GetStream().CopyToAsync(outbound.GetStream()).ContinueWith(t => outbound.Close());
+            _ = outbound.GetStream().CopyToAsync(inbound.GetStream()).ContinueWith(t => inbound.Close());
+        }
+    }
+
+    /// <summary>Cuts every open connection; new ones are relayed again.</summary>
+    public void Drop()
+    {
+        lock (open)
+        {
+            foreach (TcpClient c in open) c.Close();
+            open.Clear();
+        }
+    }
+
+    public void Dispose()
+    {
+        listener.Stop();
+        Drop();
+    }
+}
