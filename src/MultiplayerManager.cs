@@ -464,9 +464,8 @@ public class MultiplayerManager : MonoBehaviour
 
     public void OperateTimeoutDataRecieved(int peerID)
     {
-        // roomPlayers is indexed here by local seat rather than by peer id. Both the status and
-        // UserLeft use the same seat index.
-        roomPlayers[Array.IndexOf(currentPlayerTurnMap, peerID)].playerStatus = STATUS_TIMEOUT;
+        // roomPlayers is indexed by peer id; UserLeft takes the local seat.
+        roomPlayers[peerID].playerStatus = STATUS_TIMEOUT;
         GameBoardManager.instance.UserLeft(Array.IndexOf(currentPlayerTurnMap, peerID), false, peerID);
         isManuallyLeft = false;
     }
@@ -486,7 +485,7 @@ public class MultiplayerManager : MonoBehaviour
 
     public void OperateManuallyLeft(int peerID)
     {
-        roomPlayers[Array.IndexOf(currentPlayerTurnMap, peerID)].playerStatus = STATUS_LEFT;
+        roomPlayers[peerID].playerStatus = STATUS_LEFT;
         GameBoardManager.instance.UserLeft(Array.IndexOf(currentPlayerTurnMap, peerID), true, peerID);
         isManuallyLeft = false;
     }
@@ -963,8 +962,8 @@ public class MultiplayerManager : MonoBehaviour
     public void OperateWinDataRecieved(int peerID)
     {
 
-        // Here the status and the UI both use the local seat index, not the peer id.
-        roomPlayers[Array.IndexOf(currentPlayerTurnMap, peerID)].playerStatus = STATUS_WIN;
+        // The status is kept by peer id; the UI takes the local seat index.
+        roomPlayers[peerID].playerStatus = STATUS_WIN;
 
         UIManager.instance.Win(Array.IndexOf(currentPlayerTurnMap, peerID));
 

@@ -318,6 +318,54 @@ public class MatchTests
     }
 
     [Fact]
+    public void FinishingSecondAsPeerOneOfFourIsPaidTheEntryNotTheFirstPrize()
+    {
+        using (GameServer server = new GameServer())
+        using (Peer p0 = new Peer(server))
+        using (Peer p2 = new Peer(server))
+        using (Peer p3 = new Peer(server))
+        {
+            SignedInMenu(server.Url);
+            JoinRoom(p0, 4);
+            System.Threading.Thread.Sleep(200);
+            Engine.Call("MenuHandler", "OnlineMultiplayer");
+            Engine.Call("MenuHandler", "FourPlayer", "true");
+            Engine.Call("MenuHandler", "SelectRoomType1K");
+            Engine.Run(0.3f);
+            System.Threading.Thread.Sleep(300);
+            JoinRoom(p2, 4);
+            System.Threading.Thread.Sleep(200);
+            JoinRoom(p3, 4);
+            string room = Room(p0.Wait("game_start"));
+            p0.Emit("subscribe_room", room);
+            Game.Until(() => SceneManager.GetActiveScene().name == "MAIN" && Game.Find<GameBoardManager>() != null);
+            Assert.Equal(1, MultiplayerManager.PEER_ID);
+            Assert.Equal("Y", PlayerPrefs.GetString("PlayerColor"));
+
+            p2.Emit("win_game", new { room_id = room, peer_id = 2, player_rank = 1 });
+            Game.Until(() => Game.Find<UIManager>().playerWonText[1].text == "WON");
+            Assert.Equal(2, p0.Wait("win_game").GetInt32());
+            for (int k = 0; k < 3; k++)
+            {
+                Game.Place(0, k, 24);
+                Game.Token(0, k).isOnFinalPos = true;
+            }
+            Game.Place(0, 3, 23);
+            p0.Emit("change_turn", new { room_id = room, peer_id = 0 });
+            Game.Until(() => MultiplayerManager.instance.IsMyTurn() && GameBoardManager.isPlayerDiceTappable);
+            NextThrow(c => c == 1);
+            Engine.Click("PlayerDice0");
+            Assert.Equal(1, p0.Wait("win_game").GetInt32());
+
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(0.1f);
+            Engine.Call("UIManager", "Yes");
+            Assert.Equal("1000", Game.Find<UIManager>().winnerListParent[0].transform.GetChild(3).GetComponent<Text>().text);
+            Assert.Equal(1000, ScoreManager.instance.GetCurrentScore());
+        }
+    }
+
+    [Fact]
     public void ADroppedLinkResyncsTheBoardAndARoomThatIsGoneShowsNotFound()
     {
         using (GameServer server = new GameServer())
