@@ -31,6 +31,7 @@ public class MatchTests
         Engine.Call("MenuHandler", "OnlineMultiplayer");
         Engine.Call("MenuHandler", "SelectRoomType1K");
         Engine.Run(0.3f);
+        System.Threading.Thread.Sleep(300);
         JoinRoom(peer, 2);
         JsonElement start = peer.Wait("game_start");
         peer.Emit("subscribe_room", start.GetProperty("room_id").GetString());
@@ -83,6 +84,7 @@ public class MatchTests
 
             Engine.Call("MenuHandler", "SelectRoomType1K");
             Engine.Run(0.3f);
+            System.Threading.Thread.Sleep(300);
             JoinRoom(peer, 2);
             JsonElement start = peer.Wait("game_start");
             Assert.Equal(UserManager.instance.GetUserID(), start.GetProperty("userdata")[0].GetProperty("user_id").GetString());
@@ -296,6 +298,7 @@ public class MatchTests
             Engine.Call("MenuHandler", "FourPlayer", "true");
             Engine.Call("MenuHandler", "SelectRoomType1K");
             Engine.Run(0.3f);
+            System.Threading.Thread.Sleep(300);
             foreach (Peer p in new[] { p1, p2, p3 }) JoinRoom(p, 4);
             string room = Room(p1.Wait("game_start"));
             Game.Until(() => SceneManager.GetActiveScene().name == "MAIN" && GameBoardManager.isPlayerDiceTappable);

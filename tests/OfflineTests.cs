@@ -252,6 +252,8 @@ public class OfflineTests
         Game.Place(0, 1, 10);
         Game.Place(0, 2, 6);
         MoveWithThrow(Game.Token(0, 2), 4);
+        Assert.Equal(0, GameBoardManager.currentPlayerTurnIndex);
+        Assert.True(GameBoardManager.isPlayerDiceTappable);
         Assert.Equal(0.5f, Game.Token(0, 1).transform.localScale.x);
         Assert.Equal(0.5f, Game.Token(0, 2).transform.localScale.x);
 

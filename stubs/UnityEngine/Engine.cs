@@ -283,7 +283,7 @@ namespace UnityEngine
             }
             else
             {
-                Behaviour collider = go.GetComponent<BoxCollider2D>();
+                Collider2D collider = go.GetComponent<Collider2D>();
                 if (collider != null && !collider.enabled) return;
                 foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
                 {
