@@ -39,9 +39,21 @@ static class Game
         return Engine.Find(name);
     }
 
+    /// <summary>
+    /// Runs frames until the condition holds. It gives up once the game time has passed and, for
+    /// replies over the network on a busy machine, at least 20 real seconds as well.
+    /// </summary>
     public static void Until(Func<bool> condition, float seconds = 30f)
     {
-        Assert.True(Engine.RunUntil(condition, seconds), "timed out\n" + string.Join("\n", Engine.errors));
+        Assert.True(RunUntil(condition, seconds), "timed out\n" + string.Join("\n", Engine.errors));
+    }
+
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        bool done = Engine.RunUntil(condition, seconds);
+        while (!done && clock.Elapsed.TotalSeconds < 20) done = Engine.RunUntil(condition, 1f);
+        return done;
     }
 
     public static Player Token(int seat, int token)
@@ -152,7 +164,7 @@ sealed class Peer : IDisposable
                 return got = true;
             }
         };
-        if (Engine.frameCount > 0) Engine.RunUntil(check, seconds);
+        if (Engine.frameCount > 0) Game.RunUntil(check, seconds);
         else for (int i = 0; i < seconds * 100 && !check(); i++) Thread.Sleep(10);
         Assert.True(got, "no " + name);
         return found;
