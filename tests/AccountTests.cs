@@ -59,7 +59,10 @@ public class AccountTests
 
             Engine.Call("MenuHandler", "Coin");
             Engine.Call("MenuHandler", "WatchVideoAd");
-            Engine.Run(2f);
+            Game.Until(() => ScoreManager.instance.GetCurrentScore() == 2000);
+            ScoreManager.instance.UpdateScore(0);
+            MultiplayerManager.instance.FetchUserData();
+            Game.Until(() => ScoreManager.instance.GetCurrentScore() == 2000);
 
             StartMenu(server, data);
             Assert.False(UserManager.isUserLoggedIn);

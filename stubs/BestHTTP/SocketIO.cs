@@ -63,11 +63,8 @@ namespace BestHTTP.SocketIO
     {
         readonly string text;
 
-        public string EventName { get; private set; }
-
-        public Packet(string eventName, string text)
+        public Packet(string text)
         {
-            EventName = eventName;
             this.text = text;
         }
 
@@ -161,16 +158,16 @@ namespace BestHTTP.SocketIO
             Socket = new Socket(client);
             client.OnConnected += (sender, e) => Engine.Post(() =>
             {
-                if (wasConnected) Socket.Raise("reconnect", new Packet("reconnect", "[\"reconnect\"]"));
+                if (wasConnected) Socket.Raise("reconnect", new Packet("[\"reconnect\"]"));
                 wasConnected = true;
-                Socket.Raise("connect", new Packet("connect", "[\"connect\"]"));
+                Socket.Raise("connect", new Packet("[\"connect\"]"));
             });
-            client.OnDisconnected += (sender, reason) => Engine.Post(() => Socket.Raise("disconnect", new Packet("disconnect", "[\"disconnect\"]")));
-            client.OnError += (sender, message) => Engine.Post(() => Socket.Raise("error", new Packet("error", "[\"error\"]"), new Error(SocketIOErrors.Internal, message)));
-            client.OnReconnectAttempt += (sender, attempt) => Engine.Post(() => Socket.Raise("reconnect_attempt", new Packet("reconnect_attempt", "[\"reconnect_attempt\"]")));
+            client.OnDisconnected += (sender, reason) => Engine.Post(() => Socket.Raise("disconnect", new Packet("[\"disconnect\"]")));
+            client.OnError += (sender, message) => Engine.Post(() => Socket.Raise("error", new Packet("[\"error\"]"), new Error(SocketIOErrors.Internal, message)));
+            client.OnReconnectAttempt += (sender, attempt) => Engine.Post(() => Socket.Raise("reconnect_attempt", new Packet("[\"reconnect_attempt\"]")));
             client.OnAny((eventName, context) =>
             {
-                Packet packet = new Packet(eventName, context.RawText);
+                Packet packet = new Packet(context.RawText);
                 Engine.Post(() => Socket.Raise(eventName, packet));
                 return Task.CompletedTask;
             });

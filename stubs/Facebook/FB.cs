@@ -39,10 +39,7 @@ namespace Facebook.Unity
 
     public interface IAccessTokenRefreshResult : IResult { }
 
-    public interface IAppLinkResult : IResult
-    {
-        string Url { get; }
-    }
+    public interface IAppLinkResult : IResult { }
 
     class Result : ILoginResult, IGraphResult, IAppRequestResult, IAccessTokenRefreshResult, IAppLinkResult
     {
@@ -51,7 +48,6 @@ namespace Facebook.Unity
         public string RawResult { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
         public Texture2D Texture { get; set; }
-        public string Url { get; set; }
 
         public Result(Dictionary<string, object> values)
         {
@@ -174,7 +170,7 @@ namespace Facebook.Unity
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
         {
-            Reply(callback, new Result(new Dictionary<string, object> { { "url", "" }, { "ref", "" } }) { Url = "" });
+            Reply(callback, new Result(new Dictionary<string, object> { { "url", "" }, { "ref", "" } }));
         }
 
         public static class Mobile
@@ -192,7 +188,7 @@ namespace Facebook.Unity
 
             public static void FetchDeferredAppLinkData(FacebookDelegate<IAppLinkResult> callback)
             {
-                Reply(callback, new Result(new Dictionary<string, object> { { "url", "" } }) { Url = "" });
+                Reply(callback, new Result(new Dictionary<string, object> { { "url", "" } }));
             }
         }
     }

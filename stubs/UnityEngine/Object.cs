@@ -68,11 +68,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Instantiate(original, null, null);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original, null, null);
@@ -103,8 +98,6 @@ namespace UnityEngine
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -179,8 +172,6 @@ namespace UnityEngine
 
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -221,12 +212,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return localRotation; }
-            set { localRotation = value; }
         }
 
         public int childCount { get { return children.Count; } }
@@ -301,11 +286,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
 
         public void Invoke(string methodName, float time)
