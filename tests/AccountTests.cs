@@ -16,7 +16,7 @@ public class AccountTests
     static string StartMenu(GameServer server, string dataDir = null)
     {
         dataDir = Game.Boot("MENU", dataDir, server.Url);
-        Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
+        Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen() && Facebook.Unity.FB.IsInitialized);
         Engine.Run(0.5f);
         return dataDir;
     }

@@ -12,7 +12,7 @@ public class MatchTests
     static void SignedInMenu(string serverUrl)
     {
         Game.Boot("MENU", null, serverUrl);
-        Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
+        Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen() && Facebook.Unity.FB.IsInitialized);
         Engine.Run(0.5f);
         Engine.Click("button_firebase_guests_login");
         Game.Until(() => UserManager.isUserLoggedIn);
