@@ -24,16 +24,22 @@ public class MatchTests
         peer.Emit("request_join", new { room_coin_value = 1000, user_id = peer.UserId, user_name = "Peer", room_players_size = size });
     }
 
+    /// <summary>The game asks for the 1000-coin room first, then the peers ask for the same one.</summary>
+    static JsonElement QueueThenJoin(int size, params Peer[] peers)
+    {
+        Engine.Call("MenuHandler", "SelectRoomType1K");
+        Engine.Run(0.3f);
+        System.Threading.Thread.Sleep(300);
+        foreach (Peer p in peers) JoinRoom(p, size);
+        return peers[0].Wait("game_start");
+    }
+
     /// <summary>The game takes peer 0 of a two-player 1000-coin room and waits on its board.</summary>
     static JsonElement StartMatch(GameServer server, Peer peer, string url = null)
     {
         SignedInMenu(url ?? server.Url);
         Engine.Call("MenuHandler", "OnlineMultiplayer");
-        Engine.Call("MenuHandler", "SelectRoomType1K");
-        Engine.Run(0.3f);
-        System.Threading.Thread.Sleep(300);
-        JoinRoom(peer, 2);
-        JsonElement start = peer.Wait("game_start");
+        JsonElement start = QueueThenJoin(2, peer);
         peer.Emit("subscribe_room", start.GetProperty("room_id").GetString());
         Game.Until(() => SceneManager.GetActiveScene().name == "MAIN" && GameBoardManager.isPlayerDiceTappable);
         return start;
@@ -82,11 +88,7 @@ public class MatchTests
             Assert.False(peer.Has("game_start"));
             peer.Emit("remove_from_matchmaking", peer.UserId);
 
-            Engine.Call("MenuHandler", "SelectRoomType1K");
-            Engine.Run(0.3f);
-            System.Threading.Thread.Sleep(300);
-            JoinRoom(peer, 2);
-            JsonElement start = peer.Wait("game_start");
+            JsonElement start = QueueThenJoin(2, peer);
             Assert.Equal(UserManager.instance.GetUserID(), start.GetProperty("userdata")[0].GetProperty("user_id").GetString());
             Game.Until(() => menu._matchedPlayersNames[0].activeSelf);
             Assert.Equal("Peer", menu._matchedPlayersNames[0].GetComponent<Text>().text);
@@ -296,11 +298,7 @@ public class MatchTests
             SignedInMenu(server.Url);
             Engine.Call("MenuHandler", "OnlineMultiplayer");
             Engine.Call("MenuHandler", "FourPlayer", "true");
-            Engine.Call("MenuHandler", "SelectRoomType1K");
-            Engine.Run(0.3f);
-            System.Threading.Thread.Sleep(300);
-            foreach (Peer p in new[] { p1, p2, p3 }) JoinRoom(p, 4);
-            string room = Room(p1.Wait("game_start"));
+            string room = Room(QueueThenJoin(4, p1, p2, p3));
             Game.Until(() => SceneManager.GetActiveScene().name == "MAIN" && GameBoardManager.isPlayerDiceTappable);
             Assert.Equal("R", PlayerPrefs.GetString("PlayerColor"));
             Assert.Equal(16, Enumerable.Range(0, 4).SelectMany(s => Enumerable.Range(0, 4).Select(k => Game.Token(s, k))).Count());
