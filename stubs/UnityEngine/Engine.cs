@@ -37,7 +37,6 @@ namespace UnityEngine
         static List<KeyValuePair<FieldInfo, object>> staticSnapshot;
         static int building;
         static string pendingScene;
-        static Thread mainThread;
 
         internal static bool mouseDown;
         internal static string activeScene = "";
@@ -59,7 +58,6 @@ namespace UnityEngine
         /// </summary>
         public static void Boot(string sceneName)
         {
-            mainThread = Thread.CurrentThread;
             Quit();
             foreach (GameObject go in objects.ToList()) go.destroyed = true;
             objects.Clear();
@@ -108,8 +106,6 @@ namespace UnityEngine
             mainThreadQueue.Enqueue(action);
         }
 
-        internal static bool IsMainThread { get { return mainThread == null || Thread.CurrentThread == mainThread; } }
-
         /// <summary>Runs frames with a fixed step for the given game time, as fast as possible.</summary>
         public static void Run(float seconds, float dt = 0.02f)
         {
@@ -149,7 +145,6 @@ namespace UnityEngine
 
         public static void Frame(float dt)
         {
-            mainThread = Thread.CurrentThread;
             frameCount++;
             Time.Advance(dt);
 
@@ -563,15 +558,13 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             if (position.HasValue) clone.transform.position = position.Value;
             if (rotation.HasValue) clone.transform.localRotation = rotation.Value;
-            if (building > 0) built.Add(clone);
-            else if (clone.activeInHierarchy) Activate(clone, false);
+            if (building == 0 && clone.activeInHierarchy) Activate(clone, false);
             return map[original];
         }
 
         static GameObject CloneObject(GameObject source, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             GameObject go = source.transform is RectTransform ? new GameObject(source.name, typeof(RectTransform)) : new GameObject(source.name);
-            if (building == 0) built.Remove(go);
             go.tag = source.tag;
             go.active = source.active;
             go.transform.localPosition = source.transform.localPosition;
