@@ -4,7 +4,7 @@
 //   call Component.Method [argument]   a UI element's persistent call
 //   click NAME                         tap a button, toggle or board object
 //   type NAME TEXT                     type into an InputField
-//   key escape | mouse                 the back key, a screen tap
+//   key escape | mouse                 the back key | a screen tap
 //   wait SECONDS                       pause between commands
 //   pause | resume                     the app goes to the background and back
 //   network on | network off           the device's connection
@@ -64,7 +64,6 @@ public static class Program
                 break;
             case "key":
                 if (arg == "escape") Engine.PressKey(KeyCode.Escape);
-                else if (arg == "mouse") Engine.PressMouse();
                 break;
             case "mouse":
                 Engine.PressMouse();

@@ -247,10 +247,8 @@ namespace UnityEngine
         volatile bool done;
         byte[] data;
 
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return done; } }
-        public byte[] bytes { get { return data; } }
 
         public Texture2D texture
         {
@@ -264,7 +262,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
             {
