@@ -53,6 +53,7 @@ public class GameBoardManager : MonoBehaviour
 		currentPlayerTurnIndex = 0;
 		instance = this;
 		isPlayerDiceTappable = false;
+		isAnyPlayerTapped = false;
 		isUserWon = false;
 	}
 

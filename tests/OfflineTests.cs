@@ -11,9 +11,9 @@ public class OfflineTests
     static readonly int[] safeSquares = { 4, 8, 12, 17, 19, 21, 23 };
 
     /// <summary>From the menu to a board waiting for the first throw.</summary>
-    static void StartVsComputer(string players, string colour)
+    static void StartVsComputer(string players, string colour, bool boot = true)
     {
-        Game.Boot("MENU");
+        if (boot) Game.Boot("MENU");
         Engine.Run(0.2f);
         Engine.Call("MenuHandler", "WithComputer");
         Engine.Call("MenuHandler", players, "true");
@@ -89,6 +89,31 @@ public class OfflineTests
         Play(() => Enumerable.Range(0, 4).Sum(k => Game.Token(1, k).GetPositionIndex()) > 0, false, 60f);
         Game.Until(() => GameBoardManager.currentPlayerTurnIndex == 0 && GameBoardManager.isPlayerDiceTappable);
         Game.NoErrors();
+    }
+
+    [Fact]
+    public void LeavingDuringAMoveLeavesTheNextGamesTokensTappable()
+    {
+        StartVsComputer("TwoPlayer", "_SelectRedPlayer");
+        Engine.Click("PlayerDice0");
+        Game.Until(() => Game.Token(0, 0).isRotating);
+        Engine.Run(0.05f);
+        Engine.Click("P0K0");
+        Engine.Run(0.1f);
+        Assert.True(GameBoardManager.isAnyPlayerTapped);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Engine.Call("UIManager", "Yes");
+        Engine.Run(0.1f);
+        Assert.Equal("MENU", SceneManager.GetActiveScene().name);
+
+        StartVsComputer("TwoPlayer", "_SelectRedPlayer", false);
+        Engine.Click("PlayerDice0");
+        Game.Until(() => Game.Token(0, 0).isRotating);
+        int count = TalbeNoUtilities.GetCountOfCowryFromIntArrays(GameBoardManager.currentCowryFaceArray);
+        Engine.Run(0.05f);
+        Engine.Click("P0K0");
+        Game.Until(() => Game.Token(0, 0).GetPositionIndex() == count);
     }
 
     [Fact]
