@@ -39,15 +39,50 @@ public class SoundsManager : MonoBehaviour
         }
     }
 
-    public void PlayUIButtonClickSound() { PlayEffect(uiButtonClickClip); }
-    public void PlayToggleClickSound() { PlayEffect(toggleClickClip); }
-    public void PlayCoinCollectionSound() { PlayEffect(coinCollectionClip); }
-    public void PlayCoinSound() { PlayEffect(coinClip); }
-    public void PlayChatPopUp() { PlayEffect(chatPopUpClip); }
-    public void PlayKillSound() { PlayEffect(killClip); }
-    public void PlayDiceThrowSounds() { PlayEffect(diceThrowClip); }
-    public void PlayPlayerStepSound() { PlayEffect(playerStepClip); }
-    public void PlayTokenEnterSound() { PlayEffect(tokenEnterClip); }
+    public void PlayUIButtonClickSound()
+    {
+        PlayEffect(uiButtonClickClip);
+    }
+
+    public void PlayToggleClickSound()
+    {
+        PlayEffect(toggleClickClip);
+    }
+
+    public void PlayCoinCollectionSound()
+    {
+        PlayEffect(coinCollectionClip);
+    }
+
+    public void PlayCoinSound()
+    {
+        PlayEffect(coinClip);
+    }
+
+    public void PlayChatPopUp()
+    {
+        PlayEffect(chatPopUpClip);
+    }
+
+    public void PlayKillSound()
+    {
+        PlayEffect(killClip);
+    }
+
+    public void PlayDiceThrowSounds()
+    {
+        PlayEffect(diceThrowClip);
+    }
+
+    public void PlayPlayerStepSound()
+    {
+        PlayEffect(playerStepClip);
+    }
+
+    public void PlayTokenEnterSound()
+    {
+        PlayEffect(tokenEnterClip);
+    }
 
     public void MusicOn()
     {

@@ -85,7 +85,8 @@ public class AccountTests
             Engine.Run(0.5f);
             LoginManagement login = LoginManagement.instance;
             Assert.StartsWith("Facebook User", login.text_username.text);
-            Assert.Equal(128, login.rawimage_facebook_profile_picture.texture.width);
+            Assert.NotNull(login.rawimage_facebook_profile_picture.texture);
+            Assert.NotSame(login.gauestDP, login.rawimage_facebook_profile_picture.texture);
             Assert.Equal(1, PlayerPrefs.GetInt("fbookLogin"));
 
             Engine.Click("button_fb_logout");

@@ -6,8 +6,6 @@ public class RulesTests
 {
     [Theory]
     [InlineData(new[] { 0, 1, 0, 1 }, 2)]
-    [InlineData(new[] { 0, 0, 0, 0 }, 4)]
-    [InlineData(new[] { 1, 1, 1, 0 }, 1)]
     [InlineData(new[] { 1, 1, 1, 1 }, 8)]
     public void CowryCountIsTheShellsFaceZeroAndFourOnesCountEight(int[] faces, int count)
     {

@@ -21,7 +21,6 @@ static class Game
     {
         dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = dataDir;
-        Application.platform = RuntimePlatform.Android;
         Scenes.ServerUrl = serverUrl ?? "http://127.0.0.1:9/socket.io/";
         Scenes.Register();
         Engine.quiet = true;
@@ -149,7 +148,7 @@ sealed class Peer : IDisposable
     }
 
     /// <summary>Waits for the next message of that name, running the game's frames meanwhile.</summary>
-    public JsonElement Wait(string name, float seconds = 20f)
+    public JsonElement Wait(string name)
     {
         JsonElement found = default(JsonElement);
         bool got = false;
@@ -164,8 +163,8 @@ sealed class Peer : IDisposable
                 return got = true;
             }
         };
-        if (Engine.frameCount > 0) Game.RunUntil(check, seconds);
-        else for (int i = 0; i < seconds * 100 && !check(); i++) Thread.Sleep(10);
+        if (Engine.frameCount > 0) Game.RunUntil(check, 20f);
+        else for (int i = 0; i < 2000 && !check(); i++) Thread.Sleep(10);
         Assert.True(got, "no " + name);
         return found;
     }

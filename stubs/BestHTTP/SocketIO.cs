@@ -15,23 +15,14 @@ namespace BestHTTP.SocketIO
 {
     public enum SocketIOEventTypes
     {
-        Unknown = -1,
-        Connect = 0,
         Disconnect = 1,
-        Event = 2,
-        Ack = 3,
         Error = 4
     }
 
     public enum SocketIOErrors
     {
-        UnknownTransport = 0,
-        UnknownSid,
-        BadHandshakeMethod,
-        BadRequest,
-        Internal,
-        User,
-        Custom
+        Internal = 4,
+        User = 5
     }
 
     public class Error
@@ -90,7 +81,7 @@ namespace BestHTTP.SocketIO
 
         static string NameOf(SocketIOEventTypes type)
         {
-            return type == SocketIOEventTypes.Error ? "error" : type == SocketIOEventTypes.Disconnect ? "disconnect" : "connect";
+            return type == SocketIOEventTypes.Error ? "error" : "disconnect";
         }
 
         public void On(string eventName, SocketIOCallback callback)
@@ -164,7 +155,10 @@ namespace BestHTTP.SocketIO
             });
             client.OnDisconnected += (sender, reason) => Engine.Post(() => Socket.Raise("disconnect", new Packet("[\"disconnect\"]")));
             client.OnError += (sender, message) => Engine.Post(() => Socket.Raise("error", new Packet("[\"error\"]"), new Error(SocketIOErrors.Internal, message)));
-            client.OnReconnectAttempt += (sender, attempt) => Engine.Post(() => Socket.Raise("reconnect_attempt", new Packet("[\"reconnect_attempt\"]")));
+            client.OnReconnectAttempt += (sender, attempt) => Engine.Post(() =>
+            {
+                if (wasConnected) Socket.Raise("reconnect_attempt", new Packet("[\"reconnect_attempt\"]"));
+            });
             client.OnAny((eventName, context) =>
             {
                 Packet packet = new Packet(context.RawText);

@@ -24,8 +24,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -45,8 +43,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public bool isShown;
-
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
         }
@@ -56,9 +52,9 @@ namespace GoogleMobileAds.Api
             Engine.Post(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
         }
 
-        public void Show() { isShown = true; }
-        public void Hide() { isShown = false; }
-        public void Destroy() { isShown = false; }
+        public void Show() { }
+        public void Hide() { }
+        public void Destroy() { }
     }
 
     public class InterstitialAd
@@ -138,7 +134,7 @@ namespace GoogleMobileAds.Api
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
                 OnAdStarted?.Invoke(this, EventArgs.Empty);
-                if (rewarded) OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1000 });
+                if (rewarded) OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }

@@ -52,7 +52,7 @@ namespace SimpleJSON
             }
         }
 
-        public double AsDouble
+        double AsDouble
         {
             get
             {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's built-in components and assets, with state only (nothing is
 // drawn or heard): UI (Image, RawImage, Text, Button, Toggle, InputField, Outline,
 // VerticalLayoutGroup), EventSystem, SpriteRenderer, AudioSource, BoxCollider2D, legacy
-// Animation with its clips and curves, Sprite and textures.
+// Animation with its clips, Sprite and textures.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -66,11 +66,8 @@ namespace UnityEngine
 
     public class AnimationCurve
     {
-        public Keyframe[] keys;
-
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -82,20 +79,16 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public bool legacy;
-        public readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
 
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
-            curves[relativePath + "/" + type.Name + "." + propertyName] = curve;
         }
     }
 
-    /// <summary>Keeps its clips and records what was played; curves are not played back.</summary>
+    /// <summary>Keeps its clips; curves are not played back.</summary>
     public class Animation : Behaviour
     {
         public readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        public string lastPlayed;
-
         public void AddClip(AnimationClip clip, string newName)
         {
             clips[newName] = clip;
@@ -103,7 +96,6 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            lastPlayed = animation;
             return clips.ContainsKey(animation);
         }
     }

@@ -107,23 +107,23 @@ namespace UnityEngine
         }
 
         /// <summary>Runs frames with a fixed step for the given game time, as fast as possible.</summary>
-        public static void Run(float seconds, float dt = 0.02f)
+        public static void Run(float seconds)
         {
-            int frames = Mathf.CeilToInt(seconds / dt);
-            for (int i = 0; i < frames; i++) Frame(dt);
+            int frames = Mathf.CeilToInt(seconds / 0.02f);
+            for (int i = 0; i < frames; i++) Frame(0.02f);
         }
 
         /// <summary>
         /// Runs fixed-step frames until the condition holds, sleeping a millisecond a frame so that
         /// network replies can arrive; false when maxSeconds of game time pass first.
         /// </summary>
-        public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f, float dt = 0.02f)
+        public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
         {
             float end = Time.unscaledTime + maxSeconds;
             while (!condition())
             {
                 if (Time.unscaledTime >= end) return false;
-                Frame(dt);
+                Frame(0.02f);
                 Thread.Sleep(1);
             }
             return true;

@@ -90,8 +90,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject { get { return this; } }
-
         public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
@@ -198,11 +196,7 @@ namespace UnityEngine
             foreach (Transform child in children) child.parentTransform = this;
         }
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get { return parentTransform; } }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
@@ -219,11 +213,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
         }
 
         public void SetParent(Transform p, bool worldPositionStays)

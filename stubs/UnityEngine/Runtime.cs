@@ -92,11 +92,8 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
-        WindowsEditor,
         IPhonePlayer,
-        Android,
-        LinuxPlayer
+        Android
     }
 
     public static class Application
@@ -133,11 +130,8 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;
-
         public static void Vibrate()
         {
-            vibrations++;
             Debug.Log("[Handheld] Vibrate");
         }
     }
@@ -157,7 +151,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         R = 114
     }
@@ -294,9 +287,6 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
-        MiddleLeft,
-        MiddleCenter,
         MiddleRight
     }
 

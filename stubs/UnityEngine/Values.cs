@@ -171,8 +171,6 @@ namespace UnityEngine
     {
         public int left;
         public int right;
-        public int top;
-        public int bottom;
     }
 
     public static class Mathf

@@ -45,8 +45,6 @@ namespace VoxelBusters.NativePlugins
 
     public class AddressBookContact
     {
-        public string FirstName;
-        public string LastName;
     }
 }
 

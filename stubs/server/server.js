@@ -19,7 +19,7 @@ const users = new Map();       // user_id -> user
 const sessions = new Map();    // token -> user_id
 const friendRooms = new Map(); // room code -> { coin, size, creator }
 const rooms = new Map();       // room_id -> room
-let queue = [];                // { socket, user_id, user_name, coin, size }
+let queue = [];                // { socket, user_id, coin, size }
 
 // The client sends most payloads as JSON text; plain strings (ids, tokens) stay as they are.
 function parse(data) {
@@ -112,7 +112,7 @@ function gameOverIfDone(room) {
   const prizes = room.size === 2 ? [2 * room.coin] : [3 * room.coin, room.coin];
   const result = ranked.map((p, i) => {
     const user = users.get(p.user_id);
-    const winning = prizes[i] || 0;
+    const winning = i < winners.length + playing.length ? prizes[i] || 0 : 0; // who left or timed out wins nothing
     user.user_coin += winning;
     if (i === 0) user.numof_win++; else user.numof_lose++;
     return { user_name: p.user_name, user_id: p.user_id, winning_coin: winning, player_rank: i + 1, player_status: p.status };
@@ -134,7 +134,7 @@ io.on('connection', socket => {
       user = { user_id: p.user_id, user_coin: NEW_USER_COINS, user_level: 1, numof_win: 0, numof_lose: 0, last_bonus: 0 };
       users.set(p.user_id, user);
     }
-    Object.assign(user, { user_name: p.user_name, os: p.os, login_type: p.login_type });
+    Object.assign(user, { user_name: p.user_name, login_type: p.login_type });
     const token = newId(16);
     sessions.set(token, user.user_id);
     socket.emit('auth_token', token);
@@ -165,7 +165,7 @@ io.on('connection', socket => {
     const p = parse(data);
     const coin = Number(p.room_coin_value), size = Number(p.room_players_size);
     queue = queue.filter(q => q.user_id !== p.user_id);
-    queue.push({ socket, user_id: p.user_id, user_name: p.user_name, coin, size });
+    queue.push({ socket, user_id: p.user_id, coin, size });
     const waiting = queue.filter(q => q.coin === coin && q.size === size);
     if (waiting.length >= size) {
       const entries = waiting.slice(0, size);
@@ -180,10 +180,14 @@ io.on('connection', socket => {
 
   socket.on('friend_create_room', data => {
     const p = parse(data);
+    if (users.get(p.user_id).user_coin < Number(p.room_coin_value)) {
+      socket.emit('friend_error_response', 'Not enough coins for this room');
+      return;
+    }
     let code;
     do { code = String(crypto.randomInt(100000, 1000000)); } while (friendRooms.has(code));
     friendRooms.set(code, { coin: Number(p.room_coin_value), size: Number(p.room_players_size),
-      creator: { socket, user_id: p.user_id, user_name: p.user_name } });
+      creator: { socket, user_id: p.user_id } });
     socket.emit('friend_room_code', code);
   });
 
@@ -194,14 +198,23 @@ io.on('connection', socket => {
       socket.emit('friend_error_response', 'Room not found, check the room code');
       return;
     }
+    const entries = [friendRoom.creator, { socket, user_id: p.user_id }];
+    if (entries.some(e => users.get(e.user_id).user_coin < friendRoom.coin)) {
+      socket.emit('friend_error_response', 'Not enough coins for this room');
+      return;
+    }
     friendRooms.delete(String(p.room_code));
-    startRoom([friendRoom.creator, { socket, user_id: p.user_id, user_name: p.user_name }], friendRoom.coin, 2);
+    startRoom(entries, friendRoom.coin, 2);
   });
 
   socket.on('friend_remove_join', userId => {
     for (const [code, friendRoom] of friendRooms) {
       if (friendRoom.creator.user_id === userId) friendRooms.delete(code);
     }
+  });
+
+  socket.on('disconnect', () => {
+    queue = queue.filter(q => q.socket !== socket);
   });
 
   socket.on('subscribe_room', roomId => socket.join(roomId));
@@ -266,7 +279,6 @@ io.on('connection', socket => {
       socket.emit('room_not_found');
       return;
     }
-    player.socket = socket;
     socket.join(r.room_id);
     socket.emit('previous_room_data', {
       room_id: r.room_id,
