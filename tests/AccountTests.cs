@@ -217,19 +217,18 @@ public class AccountTests
     }
 
     [Fact]
-    public void WithoutNetworkOrSocketTheInternetPanelShowsAndTheFetchStartsAgainWhenItIsBack()
+    public void NetworkOffDropsTheSocketAndShowsTheInternetPanelAndTheFetchStartsAgainWhenItIsBack()
     {
-        int port = GameServer.FreePort();
-        Game.Boot("MENU", null, "http://127.0.0.1:" + port + "/socket.io/");
-        Engine.Run(0.5f);
-        MenuHandler menu = Game.Find<MenuHandler>();
-        NetworkConnectivity.SetConnected(false);
-        Assert.True(menu._internetNotReachable.activeSelf);
-        Engine.Click("button_firebase_guests_login");
-        Assert.False(LoginManagement.instance.panel_loading.activeSelf);
-
-        using (GameServer server = new GameServer(null, port))
+        using (GameServer server = new GameServer())
         {
+            Game.Boot("MENU", null, server.Url);
+            Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
+            MenuHandler menu = Game.Find<MenuHandler>();
+            NetworkConnectivity.SetConnected(false);
+            Assert.True(menu._internetNotReachable.activeSelf);
+            Engine.Click("button_firebase_guests_login");
+            Assert.False(LoginManagement.instance.panel_loading.activeSelf);
+
             NetworkConnectivity.SetConnected(true);
             Assert.False(menu._internetNotReachable.activeSelf);
             Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());

@@ -5,6 +5,7 @@ using System.Text.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using VoxelBusters.NativePlugins;
 using Xunit;
 
 public class MatchTests
@@ -35,9 +36,9 @@ public class MatchTests
     }
 
     /// <summary>The game takes peer 0 of a two-player 1000-coin room and waits on its board.</summary>
-    static JsonElement StartMatch(GameServer server, Peer peer, string url = null)
+    static JsonElement StartMatch(GameServer server, Peer peer)
     {
-        SignedInMenu(url ?? server.Url);
+        SignedInMenu(server.Url);
         Engine.Call("MenuHandler", "OnlineMultiplayer");
         JsonElement start = QueueThenJoin(2, peer);
         peer.Emit("subscribe_room", start.GetProperty("room_id").GetString());
@@ -367,25 +368,28 @@ public class MatchTests
     }
 
     [Fact]
-    public void ADroppedLinkResyncsTheBoardAndARoomThatIsGoneShowsNotFound()
+    public void ALinkDroppedByTheNetworkResyncsTheBoardAndARoomThatIsGoneShowsNotFound()
     {
         using (GameServer server = new GameServer())
-        using (Relay relay = new Relay(server.Port))
         using (Peer peer = new Peer(server))
         {
-            string room = Room(StartMatch(server, peer, relay.Url));
-            relay.Drop();
+            string room = Room(StartMatch(server, peer));
+            NetworkConnectivity.SetConnected(false);
             Game.Until(() => Game.Find<UIManager>().loadingPanel.activeSelf);
             peer.Emit("token_send", new { room_id = room, peer_id = 1, user_id = peer.UserId, token_id = 1, token_value = 3 });
             peer.Emit("change_turn", new { room_id = room, peer_id = 0 });
+            peer.Wait("turn_changed");
+            NetworkConnectivity.SetConnected(true);
             Game.Until(() => !Game.Find<UIManager>().loadingPanel.activeSelf && Game.Token(1, 1).GetPositionIndex() == 3, 60f);
             Assert.True(Game.Token(1, 1).transform.position == GlobalStorage.instance.playersPathPositions[1][2]);
             Assert.Equal(1, MultiplayerManager.TURN_ID);
             Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
 
-            relay.Drop();
+            NetworkConnectivity.SetConnected(false);
             Game.Until(() => Game.Find<UIManager>().loadingPanel.activeSelf);
             peer.Emit("leave_room", new { room_id = room, peer_id = 1 });
+            peer.Wait("game_over");
+            NetworkConnectivity.SetConnected(true);
             Game.Until(() => Game.Find<UIManager>().panelRoomNotFound.activeSelf, 60f);
         }
     }

@@ -82,7 +82,7 @@ sealed class GameServer : IDisposable
     public readonly int Port;
     public string Url { get { return "http://127.0.0.1:" + Port + "/socket.io/"; } }
 
-    public static int FreePort()
+    static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -98,9 +98,9 @@ sealed class GameServer : IDisposable
         return dir;
     }
 
-    public GameServer(Dictionary<string, string> env = null, int port = 0)
+    public GameServer(Dictionary<string, string> env = null)
     {
-        Port = port == 0 ? FreePort() : port;
+        Port = FreePort();
         ProcessStartInfo info = new ProcessStartInfo("node", "stubs/server/server.js")
         {
             WorkingDirectory = Root(),
@@ -177,55 +177,5 @@ sealed class Peer : IDisposable
     public void Dispose()
     {
         client.Dispose();
-    }
-}
-
-/// <summary>A loopback TCP relay between the game and the server, so a test can drop the link.</summary>
-sealed class Relay : IDisposable
-{
-    readonly TcpListener listener;
-    readonly int target;
-    readonly List<TcpClient> open = new List<TcpClient>();
-    public readonly int Port;
-
-    public Relay(int targetPort)
-    {
-        target = targetPort;
-        listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        Task.Run(Accept);
-    }
-
-    public string Url { get { return "http://127.0.0.1:" + Port + "/socket.io/"; } }
-
-    async Task Accept()
-    {
-        while (true)
-        {
-            TcpClient inbound;
-            try { inbound = await listener.AcceptTcpClientAsync(); } catch (Exception) { return; }
-            TcpClient outbound = new TcpClient();
-            await outbound.ConnectAsync(IPAddress.Loopback, target);
-            lock (open) { open.Add(inbound); open.Add(outbound); }
-            _ = inbound.GetStream().CopyToAsync(outbound.GetStream()).ContinueWith(t => outbound.Close());
-            _ = outbound.GetStream().CopyToAsync(inbound.GetStream()).ContinueWith(t => inbound.Close());
-        }
-    }
-
-    /// <summary>Cuts every open connection; new ones are relayed again.</summary>
-    public void Drop()
-    {
-        lock (open)
-        {
-            foreach (TcpClient c in open) c.Close();
-            open.Clear();
-        }
-    }
-
-    public void Dispose()
-    {
-        listener.Stop();
-        Drop();
     }
 }

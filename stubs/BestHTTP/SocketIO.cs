@@ -2,7 +2,7 @@
 // SocketIOClient package; this layer gives the game the BestHTTP surface it calls: a manager that
 // connects on creation, named and typed event handlers, Emit from any thread, and every callback
 // run on the engine's main thread. A link that drops and comes back raises "reconnect", then
-// "connect".
+// "connect". While the device's network (NPBinding.NetworkConnectivity) is off, the link is down.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using BestHTTP.SocketIO.Events;
 using SocketIOClient;
 using UnityEngine;
+using VoxelBusters.NativePlugins;
 
 namespace BestHTTP.SocketIO
 {
@@ -77,7 +78,7 @@ namespace BestHTTP.SocketIO
             this.client = client;
         }
 
-        public bool IsOpen { get { return client.Connected; } }
+        public bool IsOpen { get { return client.Connected && NPBinding.NetworkConnectivity.IsConnected; } }
 
         static string NameOf(SocketIOEventTypes type)
         {
@@ -165,17 +166,27 @@ namespace BestHTTP.SocketIO
                 Engine.Post(() => Socket.Raise(eventName, packet));
                 return Task.CompletedTask;
             });
+            NetworkConnectivity.NetworkConnectivityChangedEvent += NetworkChanged;
             if (options.AutoConnect) Open();
+        }
+
+        // The device's network going off drops the link; when it comes back, the link does too.
+        void NetworkChanged(bool isConnected)
+        {
+            if (isConnected) Open();
+            else client.DisconnectAsync().ContinueWith(t => { });
         }
 
         public void Open()
         {
+            if (!NPBinding.NetworkConnectivity.IsConnected) return;
             Task.Run(() => client.ConnectAsync()).ContinueWith(t => Debug.LogWarning("Connect failed: " + t.Exception.GetBaseException().Message),
                 TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public void Close()
         {
+            NetworkConnectivity.NetworkConnectivityChangedEvent -= NetworkChanged;
             Socket.closed = true;
             Task.Run(() => client.Dispose());
         }
