@@ -8,15 +8,21 @@
 //   wait SECONDS                       pause between commands
 //   pause | resume                     the app goes to the background and back
 //   network on | network off           the device's connection
-//   show                               the texts on screen
+//   show                               the texts on screen, the open panels and, on MAIN, the
+//                                      tokens' places and the shells of the last throw
 //   quit
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 
 public static class Program
 {
+    // The names of the panels and dialogs that show lists while they are open.
+    static readonly Regex panels = new Regex(@"^(?!.*(rect|ParentPanel|prefab|\.)).*(panel|dialog|canvas|loading$|internet)", RegexOptions.IgnoreCase);
+
     public static void Main()
     {
         Scenes.ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? Scenes.ServerUrl;
@@ -57,7 +63,9 @@ public static class Program
                 Engine.Call(target[0], target[1], words.Length > 2 ? words[2] : null);
                 break;
             case "click":
-                Engine.Click(words.Length > 2 ? arg + " " + words[2] : arg);
+                string name = words.Length > 2 ? arg + " " + words[2] : arg;
+                if (Engine.Find(name) == null) Console.WriteLine("nothing named " + name);
+                Engine.Click(name);
                 break;
             case "type":
                 Engine.TypeInto(arg, words.Length > 2 ? words[2] : "");
@@ -80,6 +88,14 @@ public static class Program
             case "show":
                 Console.WriteLine("-- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " --");
                 foreach (string text in Engine.ScreenTexts()) Console.WriteLine(text);
+                Console.WriteLine("open: " + string.Join(", ", Engine.FindAll<Transform>()
+                    .Where(t => t.gameObject.activeInHierarchy && panels.IsMatch(t.name)).Select(t => t.name)));
+                UIManager ui = Engine.FindComponent<UIManager>();
+                if (ui == null) break;
+                Console.WriteLine("tokens: " + string.Join(" ", Engine.FindAll<Player>().OrderBy(p => p.name)
+                    .Select(p => p.name + "=" + (p.isOnFinalPos ? "home" : p.GetPositionIndex() == 0 ? "start" : p.GetPositionIndex().ToString()))));
+                Console.WriteLine("shells: " + string.Join(" ", ui._spriteHolder
+                    .Select(h => h.sprite == ui.bottomCowrySprite ? "0" : h.sprite == ui.topCowrySprite ? "1" : "-")));
                 break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);

@@ -189,6 +189,19 @@ public class OfflineTests
     }
 
     [Fact]
+    public void BackOnTheMenuWithNothingOpenAsksToQuitAndYesQuits()
+    {
+        Game.Boot("MENU");
+        Engine.Run(0.2f);
+        MenuHandler menu = Game.Find<MenuHandler>();
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Assert.True(menu.escapePanel.activeSelf);
+        Engine.Call("MenuHandler", "Yes");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
     public void MenuSettingsAreStoredAndApplied()
     {
         Game.Boot("MENU");
