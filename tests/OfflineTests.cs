@@ -69,6 +69,18 @@ public class OfflineTests
         Engine.Run(0.3f * count + 0.5f);
     }
 
+    /// <summary>Throws, taps the first token and waits until it has walked the throw.</summary>
+    static int ThrowAndWalkTheFirstToken()
+    {
+        Engine.Click("PlayerDice0");
+        Game.Until(() => Game.Token(0, 0).isRotating);
+        int count = TalbeNoUtilities.GetCountOfCowryFromIntArrays(GameBoardManager.currentCowryFaceArray);
+        Engine.Run(0.05f);
+        Engine.Click("P0K0");
+        Game.Until(() => Game.Token(0, 0).GetPositionIndex() == count);
+        return count;
+    }
+
     [Fact]
     public void AgainstTheComputerTheTappedTokenWalksItsThrowAndTheComputerAnswers()
     {
@@ -77,12 +89,7 @@ public class OfflineTests
         Assert.Same(ui.rbgyBoard[1], ui.gameBoardTransform.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(new[] { 1, 3, 2, 0 }, GlobalStorage.instance.cowryTableColorIndex);
 
-        Engine.Click("PlayerDice0");
-        Game.Until(() => Game.Token(0, 0).isRotating);
-        int count = TalbeNoUtilities.GetCountOfCowryFromIntArrays(GameBoardManager.currentCowryFaceArray);
-        Engine.Run(0.05f);
-        Engine.Click("P0K0");
-        Game.Until(() => Game.Token(0, 0).GetPositionIndex() == count);
+        int count = ThrowAndWalkTheFirstToken();
         Engine.Run(0.5f);
         Assert.True(Game.Token(0, 0).transform.position == GlobalStorage.instance.playersPathPositions[0][count - 1]);
 
@@ -108,12 +115,7 @@ public class OfflineTests
         Assert.Equal("MENU", SceneManager.GetActiveScene().name);
 
         StartVsComputer("TwoPlayer", "_SelectRedPlayer", false);
-        Engine.Click("PlayerDice0");
-        Game.Until(() => Game.Token(0, 0).isRotating);
-        int count = TalbeNoUtilities.GetCountOfCowryFromIntArrays(GameBoardManager.currentCowryFaceArray);
-        Engine.Run(0.05f);
-        Engine.Click("P0K0");
-        Game.Until(() => Game.Token(0, 0).GetPositionIndex() == count);
+        ThrowAndWalkTheFirstToken();
     }
 
     [Fact]
