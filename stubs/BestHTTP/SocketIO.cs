@@ -16,14 +16,14 @@ namespace BestHTTP.SocketIO
 {
     public enum SocketIOEventTypes
     {
-        Disconnect = 1,
-        Error = 4
+        Disconnect,
+        Error
     }
 
     public enum SocketIOErrors
     {
-        Internal = 4,
-        User = 5
+        Internal,
+        User
     }
 
     public class Error
