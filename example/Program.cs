@@ -1,15 +1,17 @@
 // The start: registers the scenes, points the server address and the data folder at the
-// settings from the environment, boots "Loading" and runs the frame loop in real time while it
-// reads typed commands:
+// settings from the environment, boots the scene its argument names ("Loading" unless given) and
+// runs the frame loop in real time while it reads typed commands:
 //   call Component.Method [argument]   a UI element's persistent call
-//   click NAME                         tap a button, toggle or board object
+//   click NAME                         tap a button, toggle, board object or GUI button label
 //   type NAME TEXT                     type into an InputField
-//   key escape | mouse                 the back key | a screen tap
+//   key escape|r | mouse               the back key or R | a screen tap
 //   wait SECONDS                       pause between commands
 //   pause | resume                     the app goes to the background and back
 //   network on | network off           the device's connection
 //   show                               the texts on screen, the open panels and, on MAIN, the
-//                                      tokens' places and the shells of the last throw
+//                                      tokens' places and the shells of the last throw; in
+//                                      SmallScripts the angles, the coins, the shell sprites and
+//                                      the Facebook menus' status and last response
 //   quit
 using System;
 using System.Linq;
@@ -23,12 +25,12 @@ public static class Program
     // The names of the panels and dialogs that show lists while they are open.
     static readonly Regex panels = new Regex(@"^(?!.*(rect|ParentPanel|prefab|\.)).*(panel|dialog|canvas|loading$|internet)", RegexOptions.IgnoreCase);
 
-    public static void Main()
+    public static void Main(string[] args)
     {
         Scenes.ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? Scenes.ServerUrl;
         Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Application.persistentDataPath;
         Scenes.Register();
-        Engine.Boot("Loading");
+        Engine.Boot(args.Length > 0 ? args[0] : "Loading");
 
         bool stop = false;
         Thread input = new Thread(() =>
@@ -64,14 +66,14 @@ public static class Program
                 break;
             case "click":
                 string name = words.Length > 2 ? arg + " " + words[2] : arg;
-                if (Engine.Find(name) == null) Console.WriteLine("nothing named " + name);
+                if (Engine.Find(name) == null && FacebookMenus().Count == 0) Console.WriteLine("nothing named " + name);
                 Engine.Click(name);
                 break;
             case "type":
                 Engine.TypeInto(arg, words.Length > 2 ? words[2] : "");
                 break;
             case "key":
-                if (arg == "escape") Engine.PressKey(KeyCode.Escape);
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "mouse":
                 Engine.PressMouse();
@@ -91,6 +93,18 @@ public static class Program
                 Console.WriteLine("open: " + string.Join(", ", Engine.FindAll<Transform>()
                     .Where(t => t.gameObject.activeInHierarchy && panels.IsMatch(t.name)).Select(t => t.name)));
                 UIManager ui = Engine.FindComponent<UIManager>();
+                AIUtilities ai = Engine.FindComponent<AIUtilities>();
+                if (ai != null)
+                {
+                    Console.WriteLine("spinner: " + Engine.FindComponent<Rotation>().transform.localRotation.eulerAngles.z.ToString("0")
+                        + " image: " + ai._imageToAnimate.rectTransform.localRotation.eulerAngles.z.ToString("0")
+                        + " coins: " + Engine.FindComponent<CoinAnim>().parentRect.childCount);
+                    Console.WriteLine("shells: " + string.Join(" ", ai._spriteHolder.Select(h => h.sprite == null ? "-" : h.sprite.name)));
+                    foreach (MonoBehaviour menu in FacebookMenus())
+                    {
+                        Console.WriteLine(menu.GetType().Name + ": " + Property(menu, "Status") + " | " + Property(menu, "LastResponse"));
+                    }
+                }
                 if (ui == null) break;
                 Console.WriteLine("tokens: " + string.Join(" ", Engine.FindAll<Player>().OrderBy(p => p.name)
                     .Select(p => p.name + "=" + (p.isOnFinalPos ? "home" : p.GetPositionIndex() == 0 ? "start" : p.GetPositionIndex().ToString()))));
@@ -101,5 +115,16 @@ public static class Program
                 Console.WriteLine("unknown command: " + words[0]);
                 break;
         }
+    }
+
+    /// <summary>The Facebook example menus in the scene; their buttons are GUI labels, not objects.</summary>
+    static System.Collections.Generic.List<MonoBehaviour> FacebookMenus()
+    {
+        return Engine.FindAll<MonoBehaviour>().Where(m => Scenes.FacebookMenus.Contains(m.GetType())).ToList();
+    }
+
+    static string Property(object menu, string name)
+    {
+        return ((string)menu.GetType().GetProperty(name).GetValue(menu) ?? "-").Replace("\n", " ");
     }
 }
