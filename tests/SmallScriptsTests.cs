@@ -95,7 +95,7 @@ public class SmallScriptsTests
     [Fact]
     public void TheFacebookExampleMenusReachTheSdkAndHandleTheirResults()
     {
-        Type[] menus = new[] { "AccessTokenMenu", "AppEvents", "AppLinks" }.Select(n => typeof(FB).Assembly.GetType("Facebook.Unity.Example." + n)).ToArray();
+        Type[] menus = Scenes.FacebookMenus;
         Component[] added = new Component[3];
         BootWith(() =>
         {
