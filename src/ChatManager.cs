@@ -172,6 +172,7 @@ public class ChatManager : MonoBehaviour
                 if (_userChatEmoji[i]._gameObject == null)
                 {
                     _userChatEmoji.RemoveAt(i);
+                    i--;
                     continue;
                 }
 
@@ -180,6 +181,7 @@ public class ChatManager : MonoBehaviour
                     ChatEmoji chat = _userChatEmoji[i];
                     _userChatEmoji.Remove(chat);
                     Destroy(chat._gameObject);
+                    i--;
                 }
             }
             _userChatEmoji.Add(new ChatEmoji(temp, playerIndex));
@@ -208,6 +210,7 @@ public class ChatManager : MonoBehaviour
                 if (_userChatEmoji[i]._gameObject == null)
                 {
                     _userChatEmoji.RemoveAt(i);
+                    i--;
                     continue;
                 }
 
@@ -216,6 +219,7 @@ public class ChatManager : MonoBehaviour
                     ChatEmoji chat = _userChatEmoji[i];
                     _userChatEmoji.Remove(chat);
                     Destroy(chat._gameObject);
+                    i--;
                 }
             }
             _userChatEmoji.Add(new ChatEmoji(temp, playerIndex));
@@ -239,8 +243,8 @@ public class ChatManager : MonoBehaviour
     }
 
     /// <summary>
-    /// msg must look like "text~0" or "text~1"; the part after the tilde chooses the side, and a
-    /// message with no tilde would fail at split[1].
+    /// msg must look like "text~0" or "text~1"; the part after the last tilde chooses the side,
+    /// so the text may hold tildes, and a message with no tilde would fail at the split.
     /// </summary>
     IEnumerator ShowUserMsgCoroutine(int playerIndex, string msg)
     {
@@ -251,7 +255,7 @@ public class ChatManager : MonoBehaviour
         ChatListObject clb = chatObj.GetComponent<ChatListObject>();
 
         // Split the text from the sender flag
-        string[] split = msg.Split('~');
+        string[] split = { msg.Substring(0, msg.LastIndexOf('~')), msg.Substring(msg.LastIndexOf('~') + 1) };
         msg = split[0];
 
         clb.parentText.text = msg;
@@ -319,6 +323,7 @@ public class ChatManager : MonoBehaviour
             if (_userChatEmoji[i]._gameObject == null)
             {
                 _userChatEmoji.RemoveAt(i);
+                i--;
                 continue;
             }
 
@@ -327,6 +332,7 @@ public class ChatManager : MonoBehaviour
                 ChatEmoji chat = _userChatEmoji[i];
                 _userChatEmoji.Remove(chat);
                 Destroy(chat._gameObject);
+                i--;
             }
         }
 

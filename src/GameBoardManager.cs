@@ -86,7 +86,7 @@ public class GameBoardManager : MonoBehaviour
 			}
 		} else if (noOfPlayer == 3) {
 
-			if (gameType == 2) {
+			if (gameType == 2 || gameType == 1) {
 				for (int i = 0; i < multiplayerTurnIndicater.Length; i++) {
 					multiplayerTurnIndicater [i].gameObject.SetActive (false);
 					timeoutIndicater [i].SetActive (false);

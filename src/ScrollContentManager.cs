@@ -35,8 +35,13 @@ public class ScrollContentManager : MonoBehaviour
 
         string url = "https://graph.facebook.com/" + GraphUtil.GetPictureQuery (userID, 128, 128, null, false);
         Debug.Log ("URL " + url);
-        // The picture arrives later; a null texture falls back to the _dp placeholder.
+        // The picture arrives later; a null texture falls back to the _dp placeholder, and a row
+        // removed meanwhile is left alone.
         GraphUtil.LoadImgFromURL (url, delegate (Texture pictureTexture) {
+            if (cloneRect == null)
+            {
+                return;
+            }
             if (pictureTexture != null)
             {
                 cloneRect.GetChild(0).GetComponent<RawImage>().texture = pictureTexture;
