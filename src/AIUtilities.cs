@@ -92,7 +92,7 @@ public class AIUtilities : MonoBehaviour
         for (int i = 0; i < _positionCount; i++)
         {
             LeanTween.move(_gameObject, GlobalStorage.instance.playersPathPositions[0][i], 0.5f).setEase(LeanTweenType.linear);
-            Anim(gameObject);
+            Anim(_gameObject);
             yield return new WaitForSeconds(0.7f);
         }
     }
@@ -112,9 +112,9 @@ public class AIUtilities : MonoBehaviour
         // Y targets are taken from the X scale, so Y ends at the X value.
         AnimationCurve animationCurveScaleY = AnimationCurve.Linear(0.0f, _Go.transform.localScale.y, 0.25f, scalex + 0.3f); // y
 
-        //SCALE DOWN CURVE CLIP
-        AnimationCurve animationCurveScaleXDown = AnimationCurve.Linear(0.25f, _Go.transform.localScale.x, 0.5f, scalex); // x
-        AnimationCurve animationCurveScaleYDown = AnimationCurve.Linear(0.25f, _Go.transform.localScale.y, 0.5f, scalex); // y
+        //SCALE DOWN ON THE SAME CURVES, since a second curve on a property replaces the first
+        animationCurveScaleX.AddKey(0.5f, scalex); // x
+        animationCurveScaleY.AddKey(0.5f, scalex); // y
 
         //ANIM CLIP
         AnimationClip animationClip = new AnimationClip();
@@ -125,10 +125,6 @@ public class AIUtilities : MonoBehaviour
         animationClip.SetCurve(string.Empty, typeof(Transform), "localScale.x", animationCurveScaleX);
 
         animationClip.SetCurve(string.Empty, typeof(Transform), "localScale.y", animationCurveScaleY);
-
-        animationClip.SetCurve(string.Empty, typeof(Transform), "localScale.x", animationCurveScaleXDown);
-
-        animationClip.SetCurve(string.Empty, typeof(Transform), "localScale.y", animationCurveScaleYDown);
 
         anim.AddClip(animationClip, "test");
         anim.Play("test");

@@ -27,6 +27,7 @@ public class AdmobManager : MonoBehaviour {
     private static bool isAdSkipped;
 
     private static bool isVideoFinished;
+    private static bool isVideoStarted;
 
     string adUnitIdBanner = "YOUR_BANNER_AD_UNIT_ID";
     string adUnitIdInterstitial = "YOUR_INTERSTITIAL_AD_UNIT_ID";
@@ -128,8 +129,25 @@ public class AdmobManager : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // Each flag is cleared first so the reward or skip is handled only once, even if no menu
-        // handler is found.
+        // Each flag is cleared first so the start, reward or skip is handled only once, even if no
+        // menu handler is found. The start comes first, as it does from the ad.
+        if (isVideoStarted)
+        {
+            isVideoStarted = false;
+
+            GameObject menuHandlerObject = GameObject.FindGameObjectWithTag("menuhandler");
+            MenuHandlerRef = menuHandlerObject != null ? menuHandlerObject.GetComponent<MenuHandler>() : null;
+
+            if (MenuHandlerRef != null)
+            {
+
+                // Tells the menu that a video is playing, if a menu handler is in the scene.
+                MenuHandlerRef.isVideoOngoing = true;
+
+            }
+
+        }
+
         if (isAdWatched)
         {
             isAdWatched = false;
@@ -284,16 +302,8 @@ public class AdmobManager : MonoBehaviour {
 
     public void HandleRewardBasedVideoStarted(object sender, EventArgs args)
     {
-        GameObject menuHandlerObject = GameObject.FindGameObjectWithTag("menuhandler");
-        MenuHandlerRef = menuHandlerObject != null ? menuHandlerObject.GetComponent<MenuHandler>() : null;
-
-        if (MenuHandlerRef != null)
-        {
-
-            // Tells the menu that a video is playing, if a menu handler is in the scene.
-            MenuHandlerRef.isVideoOngoing= true;
-
-        }
+        // The scene lookup is for the main thread, so Update tells the menu.
+        isVideoStarted = true;
 
     }
 

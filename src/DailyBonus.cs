@@ -119,7 +119,7 @@ public class DailyBonus : MonoBehaviour
 
     public void ClaimBonus()
     {
-        
+        SetPreviousBonusDate();
         close_Button.interactable=false;
         button_bonusClaim.gameObject.SetActive(false);
         text_Claiming.gameObject.SetActive(false);

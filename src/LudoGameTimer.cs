@@ -65,11 +65,15 @@ public class LudoGameTimer : MonoBehaviour
     {
         minimizedSeconds = (System.DateTime.Now - lastMinimize).TotalSeconds;
         Debug.Log("Total Minimized Seconds : " + minimizedSeconds.ToString());
-        // Background time is subtracted only if at least 1 s remains afterwards; e.g. timer 10 and
-        // 4 s away gives 6, but 9.5 s away leaves 10 unchanged.
+        // Background time is subtracted, and a turn with less than 1 s left times out on the next
+        // Update; e.g. timer 10 and 4 s away gives 6, and 9.5 s away gives 0.
         if (timer - minimizedSeconds >= 1)
         {
             timer = timer - (float)minimizedSeconds;
+        }
+        else
+        {
+            timer = 0;
         }
     }
 

@@ -255,10 +255,12 @@ public class MultiplayerManager : MonoBehaviour
 
     public void CreateSocketConnection()
     {
-        // An open socket is kept as it is. A closed one is replaced by a new manager, and the old
-        // handlers are not carried over, which is why SubscribeEvents runs again.
+        // An open socket is kept as it is. A closed one is closed for good, so it stops
+        // reconnecting, and replaced by a new manager; the old handlers are not carried over,
+        // which is why SubscribeEvents runs again.
         if (socketManagerRef != null && socketManagerRef.Socket.IsOpen == false)
         {
+            CloseSocketConnection();
             Debug.Log("Creating socket connection");
             // Reconnection is retried every 3000 ms, up to 10000 times.
             TimeSpan delay = TimeSpan.FromMilliseconds(RECONNECT_DELAY);

@@ -7,6 +7,7 @@ using LitJson;
 using Facebook.Unity;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 
 /// <summary>
 /// Persistent singleton holding the signed-in user's id, name, access token and picture in static
@@ -186,11 +187,12 @@ public class UserManager : MonoBehaviour
             }
             else
             {
-                // FB.Init finishes asynchronously, so the login request below can be sent before
-                // initialization is done.
-                FBinit();
-                var perms = new List<string>() { "public_profile", "email", "user_friends" };
-                FB.LogInWithReadPermissions(perms, HandleLoginResult);
+                // FB.Init finishes asynchronously, so the login request waits for it.
+                FB.Init(delegate ()
+                {
+                    FB.ActivateApp();
+                    FBLogin();
+                });
             }
         }
     }
@@ -318,9 +320,9 @@ public class UserManager : MonoBehaviour
         UserProfile profile = new UserProfile();
         profile.DisplayName = "Guest" + UnityEngine.Random.Range(10, 100).ToString() + UnityEngine.Random.Range(10, 100).ToString() + UnityEngine.Random.Range(10, 100).ToString();
 
-        // ContinueWith can run off the main thread. On cancel or failure, no name is stored and
-        // the login flags are not set.
-        firebase_user.UpdateUserProfileAsync(profile).ContinueWith(task =>
+        // The continuation runs on the main thread. On cancel or failure, no name is stored and
+        // the login flags are not set; a failure hides the loading panel.
+        firebase_user.UpdateUserProfileAsync(profile).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -328,6 +330,7 @@ public class UserManager : MonoBehaviour
             }
             if (task.IsFaulted)
             {
+                LoginManagement.instance.HideLoadingPanel();
                 return;
             }
 
@@ -342,8 +345,9 @@ public class UserManager : MonoBehaviour
     {
         firebase_authentication = FirebaseAuth.DefaultInstance;
         // The user id is saved before the profile update, because UpdateFirebaseGuestUser
-        // registers the user with it.
-        firebase_authentication.SignInAnonymouslyAsync().ContinueWith(task =>
+        // registers the user with it. The continuation runs on the main thread, which the
+        // guest name's random digits need.
+        firebase_authentication.SignInAnonymouslyAsync().ContinueWithOnMainThread(task =>
         {
 
             if (task.IsCanceled)
@@ -354,7 +358,7 @@ public class UserManager : MonoBehaviour
 
             if (task.IsFaulted)
             {
-
+                LoginManagement.instance.HideLoadingPanel();
                 return;
             }
 

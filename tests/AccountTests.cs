@@ -99,6 +99,19 @@ public class AccountTests
     }
 
     [Fact]
+    public void AFacebookTapBeforeTheSdkIsReadyLogsInOnceItIs()
+    {
+        Game.Boot("MENU");
+        Engine.Run(0.1f);
+        Assert.False(FB.IsInitialized);
+        Engine.Click("button_fb_login");
+        Engine.Run(0.5f);
+        Assert.True(FB.IsLoggedIn);
+        Assert.Equal(1, PlayerPrefs.GetInt("fbookLogin"));
+        Game.NoErrors();
+    }
+
+    [Fact]
     public void TheDailyBonusIsOfferedOnceAndClaimingAddsCoinsHereAndOnTheServer()
     {
         using (GameServer server = new GameServer())
@@ -119,6 +132,10 @@ public class AccountTests
             Game.Until(() => ScoreManager.instance.GetCurrentScore() == 1500);
             Engine.Run(0.5f);
             Assert.False(bonus.dailyBonusPanel.activeSelf);
+
+            Engine.Call("DailyBonus", "InitializeDailyBonus");
+            Assert.False(bonus.button_bonusClaim.gameObject.activeSelf);
+            Assert.True(bonus.text_timeRemaining.gameObject.activeSelf);
         }
     }
 
@@ -224,14 +241,23 @@ public class AccountTests
             Game.Boot("MENU", null, server.Url);
             Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
             MenuHandler menu = Game.Find<MenuHandler>();
-            NetworkConnectivity.SetConnected(false);
-            Assert.True(menu._internetNotReachable.activeSelf);
-            Engine.Click("button_firebase_guests_login");
-            Assert.False(LoginManagement.instance.panel_loading.activeSelf);
+            string printed = Game.Printed(() =>
+            {
+                NetworkConnectivity.SetConnected(false);
+                Assert.True(menu._internetNotReachable.activeSelf);
+                Engine.Click("button_firebase_guests_login");
+                Assert.False(LoginManagement.instance.panel_loading.activeSelf);
+                System.Threading.Thread.Sleep(500);
 
-            NetworkConnectivity.SetConnected(true);
-            Assert.False(menu._internetNotReachable.activeSelf);
-            Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
+                NetworkConnectivity.SetConnected(true);
+                Assert.False(menu._internetNotReachable.activeSelf);
+                Game.Until(() => MultiplayerManager.instance.IsSocketAvailableAndOpen());
+                System.Threading.Thread.Sleep(500);
+                Engine.Run(0.1f);
+            });
+            // The new socket replaces the dropped one, which no longer comes back beside it.
+            Assert.Contains("Creating socket connection", printed);
+            Assert.DoesNotContain("Re-Connected", printed);
         }
     }
 
@@ -256,21 +282,12 @@ public class AccountTests
             Assert.Equal("0", login._winCount.text);
             Assert.Equal("1000", login._coinCount.text);
 
-            StringWriter output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            Engine.quiet = false;
-            try
+            string printed = Game.Printed(() =>
             {
                 Engine.Call("MenuHandler", "FBRequest");
                 Engine.Run(0.1f);
-            }
-            finally
-            {
-                Engine.quiet = true;
-                Console.SetOut(console);
-            }
-            Assert.Contains("\"request\"", output.ToString());
+            });
+            Assert.Contains("\"request\"", printed);
         }
     }
 }

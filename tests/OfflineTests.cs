@@ -379,5 +379,14 @@ public class OfflineTests
         Engine.Run(5f);
         Assert.False(bar.enabled);
         Assert.False(GameBoardManager.isPlayerDiceTappable);
+
+        // Away for longer than the turn has left: it times out on return.
+        LudoGameTimer.instance.StartTimer(20f, bar);
+        Engine.Run(22.5f);
+        Engine.Pause(true);
+        System.Threading.Thread.Sleep(1500);
+        Engine.Pause(false);
+        Engine.Run(0.02f);
+        Assert.False(bar.enabled);
     }
 }

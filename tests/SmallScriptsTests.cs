@@ -74,6 +74,9 @@ public class SmallScriptsTests
         Assert.Equal(30f, ai._imageToAnimate.rectTransform.localRotation.eulerAngles.z, 2);
 
         ai._CreateAnimation(ai.gameObject);
+        AnimationClip clip = ai.GetComponent<Animation>().clips["test"];
+        Assert.Equal(new[] { 1f, 1.3f, 1f }, clip.curves["localScale.x"].keys.Select(k => k.value));
+        Assert.Equal(new[] { 0f, 0.25f, 0.5f }, clip.curves["localScale.y"].keys.Select(k => k.time));
         ai.Anim(ai.gameObject);
     }
 
@@ -104,6 +107,8 @@ public class SmallScriptsTests
         Func<Component, string> last = c => (string)c.GetType().GetProperty("LastResponse").GetValue(c);
         Func<Component, string> status = c => (string)c.GetType().GetProperty("Status").GetValue(c);
 
+        FB.Init(null);
+        Engine.Run(0.05f);
         FB.LogInWithReadPermissions(new[] { "public_profile" }, null);
         Engine.Click("Refresh Access Token");
         Engine.Run(0.1f);

@@ -73,6 +73,25 @@ static class Game
     {
         Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
     }
+
+    /// <summary>What the game prints while the action runs.</summary>
+    public static string Printed(Action action)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(TextWriter.Synchronized(output));
+        Engine.quiet = false;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Engine.quiet = true;
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
 }
 
 /// <summary>The game server stand-in on a free loopback port, for one test.</summary>

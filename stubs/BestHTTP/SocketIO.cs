@@ -179,7 +179,7 @@ namespace BestHTTP.SocketIO
 
         public void Open()
         {
-            if (!NPBinding.NetworkConnectivity.IsConnected) return;
+            if (Socket.closed || !NPBinding.NetworkConnectivity.IsConnected) return;
             Task.Run(() => client.ConnectAsync()).ContinueWith(t => Debug.LogWarning("Connect failed: " + t.Exception.GetBaseException().Message),
                 TaskContinuationOptions.OnlyOnFaulted);
         }

@@ -1,7 +1,8 @@
-// Stand-in for the Facebook SDK for Unity (a sign-in service): init, login with a RawResult
-// holding access_token and user_id, "/me" with the user's name, a blank picture texture, logout,
-// app requests, app events, app links and FB.Mobile. Results come back on the main thread. The
-// login is kept in PlayerPrefs (the app's data folder), as the SDK keeps its token on a device.
+// Stand-in for the Facebook SDK for Unity (a sign-in service): init (done a frame later; a login
+// before then fails), login with a RawResult holding access_token and user_id, "/me" with the
+// user's name, a blank picture texture, logout, app requests, app events, app links and
+// FB.Mobile. Results come back on the main thread. The login is kept in PlayerPrefs (the app's
+// data folder), as the SDK keeps its token on a device.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -103,10 +104,14 @@ namespace Facebook.Unity
             return Guid.NewGuid().ToString("N");
         }
 
+        /// <summary>Finishes on a later frame, as the SDK's init does.</summary>
         public static void Init(InitDelegate onInitComplete)
         {
-            IsInitialized = true;
-            if (onInitComplete != null) Engine.Post(() => onInitComplete());
+            Engine.Post(() =>
+            {
+                IsInitialized = true;
+                if (onInitComplete != null) onInitComplete();
+            });
         }
 
         public static void ActivateApp()
@@ -116,6 +121,11 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            if (!IsInitialized)
+            {
+                Reply(callback, new Result(new Dictionary<string, object>()) { Error = "FB.Init has not finished" });
+                return;
+            }
             PlayerPrefs.SetString(TokenKey, NewToken());
             Reply(callback, new Result(new Dictionary<string, object>
             {

@@ -1,6 +1,7 @@
 // Stand-in for Firebase Auth (a sign-in service): anonymous sign-in makes a new user with a new
 // id, a profile update sets its display name, and the signed-in user is kept in a file of the
-// app's data folder, so a restart finds it again as on a device.
+// app's data folder, so a restart finds it again as on a device. Its tasks finish off the main
+// thread; ContinueWithOnMainThread hands a continuation to the engine's main thread.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -65,6 +66,22 @@ namespace Firebase.Auth
                 CurrentUser = user;
                 return user;
             });
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+        {
+            return task.ContinueWith(t => Engine.Post(() => continuation(t)));
+        }
+
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(t => Engine.Post(() => continuation(t)));
         }
     }
 }

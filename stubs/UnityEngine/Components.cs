@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's built-in components and assets, with state only (nothing is
 // drawn or heard): UI (Image, RawImage, Text, Button, Toggle, InputField, Outline,
 // VerticalLayoutGroup), EventSystem, SpriteRenderer, AudioSource, BoxCollider2D, legacy
-// Animation with its clips, Sprite and textures.
+// Animation with its clips and their curves (not played back), Sprite and textures.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -66,8 +66,22 @@ namespace UnityEngine
 
     public class AnimationCurve
     {
+        public Keyframe[] keys;
+
         public AnimationCurve(params Keyframe[] keys)
         {
+            this.keys = keys;
+        }
+
+        /// <summary>Adds a key in time order and returns its index.</summary>
+        public int AddKey(float time, float value)
+        {
+            List<Keyframe> list = new List<Keyframe>(keys);
+            int index = list.FindIndex(k => k.time > time);
+            if (index < 0) index = list.Count;
+            list.Insert(index, new Keyframe(time, value));
+            keys = list.ToArray();
+            return index;
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -79,9 +93,12 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public bool legacy;
+        public readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
 
+        /// <summary>A second curve on the same property replaces the first.</summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
+            curves[propertyName] = curve;
         }
     }
 
