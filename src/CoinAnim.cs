@@ -35,7 +35,7 @@ public class CoinAnim : MonoBehaviour
         // Each burst makes 13 coins scattered at random within a radius of 60 around the origin.
         for (int i = 0; i < 13; i++)
         {
-            Image imageClone = Instantiate(imagePrefab, Random.insideUnitCircle * 60, imagePrefab.rectTransform.localRotation) as Image;
+            Image imageClone = Instantiate(imagePrefab, Random.insideUnitCircle * 60, imagePrefab.rectTransform.localRotation);
             // Passing false keeps the random offset as a local position inside parentRect.
             imageClone.rectTransform.SetParent(parentRect, false);
             imageClones.Add(imageClone);

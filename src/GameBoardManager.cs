@@ -208,7 +208,7 @@ public class GameBoardManager : MonoBehaviour
 		for (int i = 0; i < noOfPlayer; i++) {
 			players [i] = new GameObject[noOfKookri];
 			for (int j = 0; j < noOfKookri; j++) {
-				players [i][j] = (GameObject)Instantiate (playerPrefab, GlobalStorage.instance.playerPositions [i][j], Quaternion.identity);
+				players [i][j] = Instantiate (playerPrefab, GlobalStorage.instance.playerPositions [i][j], Quaternion.identity);
 				players [i] [j].GetComponent<Player> ().SetColor (GlobalStorage.instance.playerColors [i]);
 				players [i] [j].GetComponent<Player> ().SetIntialPosition (GlobalStorage.instance.playerPositions [i] [j]);
 				players [i] [j].GetComponent<Player> ().playerClass = i;
@@ -1602,7 +1602,7 @@ public class GameBoardManager : MonoBehaviour
 	{
 		// Only the local seat sees the pop-up message, which removes itself after 1.5 s.
 		if (index == 0) {
-			GameObject _timeoutMsg = Instantiate (_timoutPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject _timeoutMsg = Instantiate (_timoutPrefab, Vector3.zero, Quaternion.identity);
 			_timeoutMsg.transform.SetParent (_parentForPrefab, false);
 			LeanTween.scale (_timeoutMsg.GetComponent<RectTransform> (), Vector3.one, 1f).setEase (LeanTweenType.easeOutElastic);
 			Destroy (_timeoutMsg, 1.5f);

@@ -521,8 +521,7 @@ public class MultiplayerManager : MonoBehaviour
         // data for a room that was already cleared cannot overwrite the board.
         if (ROOM_ID == inputObject["room_id"].Value)
         {
-            int playerSize = 2;
-            playerSize = inputObject["room_players_size"].AsInt;
+            int playerSize = inputObject["room_players_size"].AsInt;
             Debug.Log("RROM_SIZE =" + playerSize);
             int[][] playerTokenMapInput = new int[playerSize][];
 
@@ -750,7 +749,7 @@ public class MultiplayerManager : MonoBehaviour
             }
         }
 
-        Debug.Log(((SimpleJSON.JSONNode)jsonNode).ToString());
+        Debug.Log(jsonNode.ToString());
 
         // ROOM_ID must be set before the subscribe_room emit and before any send method, because
         // every room message carries it.

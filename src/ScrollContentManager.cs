@@ -28,7 +28,7 @@ public class ScrollContentManager : MonoBehaviour
     /// </summary>
     public void AddNewItemToList(int countNo, string name, string userID,int winCount, int lostCount, int coins)
     {
-        GameObject clone = Instantiate(panelItemPrefab) as GameObject;
+        GameObject clone = Instantiate(panelItemPrefab);
         RectTransform cloneRect = clone.GetComponent<RectTransform>();
         // Passing false keeps the prefab's local layout instead of its world position.
         cloneRect.SetParent(itemParent,false);

@@ -227,7 +227,7 @@ public class UserManager : MonoBehaviour
         if (string.IsNullOrEmpty(result.Error) && !result.Cancelled && !string.IsNullOrEmpty(result.RawResult))
         {
             LoginManagement.instance.ShowLoading();
-            JsonData json = JsonMapper.ToObject(result.RawResult.ToString());
+            JsonData json = JsonMapper.ToObject(result.RawResult);
             facebook_accessToken = json["access_token"].ToString();
 
             user_id = json["user_id"].ToString();
