@@ -1329,7 +1329,7 @@ public class GameBoardManager : MonoBehaviour
 				_count++;
 			}
 		}
-		if (_count == 4) {
+		if (_count == noOfKookri) {
 			Debug.Log (playerID + "All  at base pos");
 		}
 	}

@@ -933,7 +933,7 @@ public class MultiplayerManager : MonoBehaviour
             int winnerIndex=0;
             for (int i = 0; i < roomPlayers.Count; i++)
             {
-                if (roomPlayers[i].playerStatus == 1)
+                if (roomPlayers[i].playerStatus == STATUS_WIN)
                 {
                     winnerCount++;
                     winnerIndex = i;
