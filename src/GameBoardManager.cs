@@ -300,10 +300,10 @@ public class GameBoardManager : MonoBehaviour
 
 
 	// MULTIPLAYER TURN SETUP
-	public void MultiplayerTurnSetup (int playerPeerID)
+	public void MultiplayerTurnSetup (int localTurnIndex)
 	{
-		Debug.Log ("LOCAL_TURN = " + playerPeerID);
-		currentPlayerTurnIndex = playerPeerID;
+		Debug.Log ("LOCAL_TURN = " + localTurnIndex);
+		currentPlayerTurnIndex = localTurnIndex;
 		tempGO.Clear ();
 		isPlayerDiceTappable = true;
 		UIManager.instance.PlayerHighlighter (currentPlayerTurnIndex);
